@@ -41,8 +41,8 @@ namespace DirectConnectVirtualCustomAction
             {
                 // The LocalMachine Run entry starts the program for every user. A missing key or
                 // denied access throws into the catch.
-                var key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                key.SetValue("DirectConnectVirtual", @"C:\Tallarix\DirectConnectVirtual.exe -silent", RegistryValueKind.String);
+                using (var key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true))
+                    key.SetValue("DirectConnectVirtual", @"C:\Tallarix\DirectConnectVirtual.exe -silent", RegistryValueKind.String);
             }
             catch (Exception e)
             {
